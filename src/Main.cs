@@ -146,6 +146,10 @@ namespace Hexagon
 
         public void SetGradient(Color color1, Color color2)
         {
+            topColor = color1;
+            bottomColor = color2;
+            mat.SetColor("_TopColor", topColor);
+            mat.SetColor("_BottomColor", bottomColor);
         }
     }
 }

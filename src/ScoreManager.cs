@@ -107,8 +107,36 @@ namespace Hexagon
             ShowScore(position, amount, color);
         }
 
+        /// <summary>
+        /// Shows one of MessageSprites the way ShowMessage shows plain text, unless one is showing.
+        /// </summary>
         public void ShowRandomMessage()
         {
+            if (_randomMessageIsShowing)
+            {
+                return;
+            }
+
+            _randomMessageIsShowing = true;
+            GameObject messageGO = MonoSingleton<ObjectPoolManager>.Instance.GetPooledGameObject("Prefabs/Effects/MessageSprite");
+            Vector3 initialScale = messageGO.transform.localScale;
+            Vector3 vector3 = messageGO.transform.localScale * (Camera.main.orthographicSize / 8);
+
+            messageGO.transform.position = new Vector3(0, 0, 0);
+            messageGO.transform.localScale = Vector3.zero;
+            messageGO.transform.rotation = Camera.main.transform.rotation;
+            messageGO.GetComponent<SpriteRenderer>().sprite = MessageSprites[UnityEngine.Random.Range(0, MessageSprites.Length)];
+
+            LeanTween.alpha(messageGO, 0, 0f);
+            messageGO.SetActive(true);
+            LeanTween.alpha(messageGO, 1, .5f).setDelay(.2f);
+            LeanTween.scale(messageGO, vector3, .2f).setDelay(.2f);
+            LeanTween.moveLocal(messageGO, new Vector3(0, 1.5f, 0), 2.5f).setDelay(.2f).setEase(LeanTweenType.easeOutQuart);
+            LeanTween.alpha(messageGO, 0, .5f).setDelay(1.4f).setOnComplete(() => {
+                messageGO.SetActive(false);
+                messageGO.transform.localScale = initialScale;
+                _randomMessageIsShowing = false;
+            });
         }
 
         public void ShowMessage(string msg)

@@ -1,0 +1,7 @@
+namespace Hexagon
+{
+    public class HexagonGrid
+    {
+        public float radius = 1;
+    }
+}
