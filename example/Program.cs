@@ -56,6 +56,10 @@ levelManager.EndLevel(true, EndReason.EndInsideTile);
 scoreManager.ShowMessage("Level complete");
 Engine.Run(3.5f);
 
+Say("== Gradient");
+scene.main.SetGradient(ColorUtil.HexToColor("F0EAD7"), ColorUtil.HexToColor("D9C7A6"));
+Say($"Top {scene.main.mat.GetColor("_TopColor")}, bottom {scene.main.mat.GetColor("_BottomColor")}");
+
 Say("== Back from the background");
 Engine.Pause(false);
 Say($"Facebook activations {FB.activations}");
@@ -64,3 +68,8 @@ Say("== Escape");
 Engine.Press(KeyCode.Escape);
 Engine.Frame();
 Say($"Quit requested: {Engine.quitRequested}");
+
+Say("== Level-editing scene");
+new DemoScene(levelEditor: true);
+Engine.Frame();
+Say($"Facebook initialised: {FB.IsInitialized}");
