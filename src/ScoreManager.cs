@@ -322,7 +322,7 @@ namespace Hexagon
             LeanTween.color(textGO, fadeToColor, 0);
             LeanTween.scale(textGO, vector3, .2f);
             LeanTween.color(textGO, baseColor, .25f).setDelay(.6f);
-            LeanTween.moveLocal(textGO, position + new Vector3(0, 2, 0), 1f).setEase(LeanTweenType.easeOutQuart).setOnComplete(() => {
+            LeanTween.moveLocal(textGO, position + new Vector3(0, 2, -2), 1f).setEase(LeanTweenType.easeOutQuart).setOnComplete(() => {
                 textGO.SetActive(false);
                 textGO.transform.localScale = initialScale;
                 LeanTween.cancel(textGO);
