@@ -15,7 +15,7 @@ LevelManager levelManager = MonoSingleton<LevelManager>.Instance;
 ScoreManager scoreManager = MonoSingleton<ScoreManager>.Instance;
 events.OnLevel_Start_Playing += () => Say("Level: Start_Playing");
 events.OnLevel_Stop_Playing += () => Say("Level: Stop_Playing");
-events.OnLevel_Start_removing_Lines += () => Say("Level: Start_Removing_Lines");
+events.OnLevel_Start_Removing_Lines += () => Say("Level: Start_Removing_Lines");
 events.OnLevel_Stop_Removing_Lines += () => Say("Level: Stop_Removing_Lines");
 events.OnPoint_Begin_Collecting += point => Say($"Collecting {point.gameObject.name} ({point.pointData.name})");
 events.OnStaticPoint_Begin_Collecting += point => Say($"Collecting {point.gameObject.name} (static)");

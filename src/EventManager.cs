@@ -47,7 +47,7 @@ namespace Hexagon
         public event Action OnLevel_Start_Destroying_Level;
         public event Action OnLevel_Start_Playing;
         public event Action OnLevel_Stop_Playing;
-        public event Action OnLevel_Start_removing_Lines;
+        public event Action OnLevel_Start_Removing_Lines;
         public event Action OnLevel_Stop_Removing_Lines;
         public event Action OnLevel_Stop_Collecting_Points;
 
@@ -97,7 +97,7 @@ namespace Hexagon
                 LevelEventType.Start_Destroying_Level => OnLevel_Start_Destroying_Level,
                 LevelEventType.Start_Playing => OnLevel_Start_Playing,
                 LevelEventType.Stop_Playing => OnLevel_Stop_Playing,
-                LevelEventType.Start_Removing_Lines => OnLevel_Start_removing_Lines,
+                LevelEventType.Start_Removing_Lines => OnLevel_Start_Removing_Lines,
                 LevelEventType.Stop_Removing_Lines => OnLevel_Stop_Removing_Lines,
                 _ => OnLevel_Stop_Collecting_Points
             };

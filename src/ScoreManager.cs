@@ -33,7 +33,7 @@ namespace Hexagon
 
         private void EventManager_OnLevel_Stop_Playing()
         {
-            eventManager.OnLevel_Start_removing_Lines -= EventManager_OnLevel_Start_removing_Lines;
+            eventManager.OnLevel_Start_Removing_Lines -= EventManager_OnLevel_Start_Removing_Lines;
             eventManager.OnLevel_Stop_Removing_Lines -= EventManager_OnLevel_Stop_Removing_Lines;
         }
 
@@ -43,7 +43,7 @@ namespace Hexagon
         /// </summary>
         private void EventManager_OnLevel_Start_Playing()
         {
-            eventManager.OnLevel_Start_removing_Lines += EventManager_OnLevel_Start_removing_Lines;
+            eventManager.OnLevel_Start_Removing_Lines += EventManager_OnLevel_Start_Removing_Lines;
             eventManager.OnLevel_Stop_Removing_Lines += EventManager_OnLevel_Stop_Removing_Lines;
         }
 
@@ -64,7 +64,7 @@ namespace Hexagon
         /// Collect handlers are attached per move and detached when removal stops. _thisMoveScore
         /// resets to 0 here.
         /// </summary>
-        private void EventManager_OnLevel_Start_removing_Lines()
+        private void EventManager_OnLevel_Start_Removing_Lines()
         {
             eventManager.OnPoint_Begin_Collecting += EventManager_OnPoint_Begin_Collecting;
             eventManager.OnStaticPoint_Begin_Collecting += EventManager_OnStaticPoint_Begin_Collecting;

@@ -112,7 +112,7 @@ public class LineTests
         eventManager.OnLevel_Start_Playing += () => events.Add("Start_Playing");
         eventManager.OnLevel_Stop_Playing += () => events.Add("Stop_Playing");
         eventManager.OnLevel_Start_Destroying_Level += () => events.Add("Start_Destroying_Level");
-        eventManager.OnLevel_Start_removing_Lines += () => events.Add("Start_Removing");
+        eventManager.OnLevel_Start_Removing_Lines += () => events.Add("Start_Removing");
         eventManager.OnLevel_Stop_Removing_Lines += () => events.Add("Stop_Removing");
         eventManager.OnLevel_Stop_Collecting_Points += () => events.Add("Stop_Collecting");
         eventManager.OnPoint_Begin_Collecting += point => events.Add("Collect " + point.gameObject.name);
