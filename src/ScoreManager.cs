@@ -120,7 +120,7 @@ namespace Hexagon
             _randomMessageIsShowing = true;
             GameObject messageGO = MonoSingleton<ObjectPoolManager>.Instance.GetPooledGameObject("Prefabs/Effects/MessageSprite");
             Vector3 initialScale = messageGO.transform.localScale;
-            Vector3 vector3 = messageGO.transform.localScale * (Camera.main.orthographicSize / 8);
+            Vector3 targetScale = messageGO.transform.localScale * (Camera.main.orthographicSize / 8);
 
             messageGO.transform.position = new Vector3(0, 0, 0);
             messageGO.transform.localScale = Vector3.zero;
@@ -130,7 +130,7 @@ namespace Hexagon
             LeanTween.alpha(messageGO, 0, 0f);
             messageGO.SetActive(true);
             LeanTween.alpha(messageGO, 1, .5f).setDelay(.2f);
-            LeanTween.scale(messageGO, vector3, .2f).setDelay(.2f);
+            LeanTween.scale(messageGO, targetScale, .2f).setDelay(.2f);
             LeanTween.moveLocal(messageGO, new Vector3(0, 1.5f, 0), 2.5f).setDelay(.2f).setEase(LeanTweenType.easeOutQuart);
             LeanTween.alpha(messageGO, 0, .5f).setDelay(1.4f).setOnComplete(() => {
                 messageGO.SetActive(false);
@@ -145,7 +145,7 @@ namespace Hexagon
             Vector3 initialScale = textGO.transform.localScale;
             // Target scale grows with camera size. For example, orthographicSize 12 gives 1.5
             // times the prefab scale.
-            Vector3 vector3 = textGO.transform.localScale * (Camera.main.orthographicSize / 8);
+            Vector3 targetScale = textGO.transform.localScale * (Camera.main.orthographicSize / 8);
 
             textGO.transform.position = new Vector3(0, -5, 0);
 
@@ -161,11 +161,11 @@ namespace Hexagon
             // the message.
             if (levelManager.levelEndStatus.Completed && levelManager.levelEndStatus.EndReason == EndReason.EndInsideTile)
             {
-                GameObject SpiritsParticle = MonoSingleton<ObjectPoolManager>.Instance.GetPooledGameObject("Prefabs/Effects/SpiritsParticle");
-                var initialScaleParticle = SpiritsParticle.transform.localScale;
-                SpiritsParticle.transform.localScale = SpiritsParticle.transform.localScale * (Camera.main.orthographicSize / 8);
-                SpiritsParticle.transform.position = Camera.main.ViewportToWorldPoint(new Vector3(.5f,0, Camera.main.transform.position.z*-1-25));
-                SpiritsParticle.SetActive(true);
+                GameObject spiritsParticle = MonoSingleton<ObjectPoolManager>.Instance.GetPooledGameObject("Prefabs/Effects/SpiritsParticle");
+                var initialScaleParticle = spiritsParticle.transform.localScale;
+                spiritsParticle.transform.localScale = spiritsParticle.transform.localScale * (Camera.main.orthographicSize / 8);
+                spiritsParticle.transform.position = Camera.main.ViewportToWorldPoint(new Vector3(.5f,0, Camera.main.transform.position.z*-1-25));
+                spiritsParticle.SetActive(true);
 
                 
 
@@ -175,7 +175,6 @@ namespace Hexagon
                 guideEmblem.transform.position = new Vector3(0, 5, 0); 
 
                 var initialGuideEmblemScale = guideEmblem.transform.localScale;
-                var ScaleGuideEmblem = guideEmblem.transform.localScale * (Camera.main.orthographicSize / 8);
                 GameObject layer1 = guideEmblem.transform.Find("Layer1").gameObject;
                 GameObject layer2 = guideEmblem.transform.Find("Layer2").gameObject;
                 GameObject guideHand = guideEmblem.transform.Find("Guide").gameObject;
@@ -197,7 +196,7 @@ namespace Hexagon
                 LeanTween.alpha(guidePrefab, 0, 0f);
 
                 var srList = new List<SpriteRenderer>();
-                GetAllSpriteRenderers(ref srList, guidePrefab.transform);
+                GetAllComponents(ref srList, guidePrefab.transform);
 
                 // Each sprite starts transparent. The completion callback resets the guide's scale
                 // to 10.
@@ -235,7 +234,7 @@ namespace Hexagon
 
                 audioManager.PlaySFX(audioManager.LevelGehaald, .6f);
                 LeanTween.alpha(textGO, 1, .5f).setDelay(.8f);
-                LeanTween.scale(textGO, vector3, .2f).setDelay(.8f);
+                LeanTween.scale(textGO, targetScale, .2f).setDelay(.8f);
                 LeanTween.moveLocal(textGO, new Vector3(0, -2, 0), 2.5f).setDelay(.8f).setEase(LeanTweenType.easeOutQuart);
                 // Cleanup at 2 s restores the pooled objects' original scales so their next use
                 // starts the same way.
@@ -243,8 +242,8 @@ namespace Hexagon
                 {
                     textGO.SetActive(false);
                     textGO.transform.localScale = initialScale;
-                    SpiritsParticle.SetActive(false);
-                    SpiritsParticle.transform.localScale = initialScaleParticle;
+                    spiritsParticle.SetActive(false);
+                    spiritsParticle.transform.localScale = initialScaleParticle;
 
                     guideEmblem.SetActive(false);
                     guideEmblem.transform.localScale = initialGuideEmblemScale;
@@ -262,7 +261,7 @@ namespace Hexagon
                 textGO.SetActive(true);
                 audioManager.PlaySFX(audioManager.CollectorTile, .1f);
                 LeanTween.alpha(textGO, 1, .5f).setDelay(.2f);
-                LeanTween.scale(textGO, vector3, .2f).setDelay(.2f);
+                LeanTween.scale(textGO, targetScale, .2f).setDelay(.2f);
                 LeanTween.moveLocal(textGO, new Vector3(0, 1.5f, 0), 2.5f).setDelay(.2f).setEase(LeanTweenType.easeOutQuart);
                 LeanTween.alpha(textGO, 0, .5f).setDelay(1.4f).setOnComplete(() => {
                     textGO.SetActive(false);
@@ -275,7 +274,7 @@ namespace Hexagon
         /// Collects components of type T from the target and all its descendants, skipping
         /// duplicates.
         /// </summary>
-        void GetAllSpriteRenderers<T>(ref List<T> list, Transform target) where T : Component
+        void GetAllComponents<T>(ref List<T> list, Transform target) where T : Component
         {
             T item = target.GetComponent<T>();
             if (item && list.IndexOf(item) == -1)
@@ -293,7 +292,7 @@ namespace Hexagon
 
                 if (child.childCount > 0)
                 {
-                    GetAllSpriteRenderers(ref list, child);
+                    GetAllComponents(ref list, child);
                 }
             }
         }
@@ -302,25 +301,22 @@ namespace Hexagon
         /// Pooled score pop-up: pops to its prefab scale, fades after 0.6 s, and rises 2 units over
         /// 1 s. Then it deactivates, its scale is restored and its tweens are cancelled.
         /// </summary>
-        void ShowScore(Vector3 position, int Amount, Color color, float delay = 0)
+        void ShowScore(Vector3 position, int amount, Color color, float delay = 0)
         {
             GameObject textGO = MonoSingleton<ObjectPoolManager>.Instance.GetPooledGameObject("Prefabs/Effects/ScoreText");
             Vector3 initialScale = textGO.transform.localScale;
-            Vector3 vector3 = textGO.transform.localScale;
             // z is offset by −2 to draw in front of the point.
             textGO.transform.position = position + new Vector3(0, 0, -2);
             textGO.transform.localScale = Vector3.zero;
             textGO.transform.rotation = Camera.main.transform.rotation;
-            textGO.GetComponent<TextMesh>().text = Amount.ToString();
+            textGO.GetComponent<TextMesh>().text = amount.ToString();
             textGO.SetActive(true);
 
-            Color fadeToColor = color;
+            Color baseColor = new Color(color.r, color.g, color.b, 0);
 
-            Color baseColor = new Color(fadeToColor.r, fadeToColor.g, fadeToColor.b, 0);
-
-            textGO.GetComponent<TextMesh>().color = fadeToColor;
-            LeanTween.color(textGO, fadeToColor, 0);
-            LeanTween.scale(textGO, vector3, .2f);
+            textGO.GetComponent<TextMesh>().color = color;
+            LeanTween.color(textGO, color, 0);
+            LeanTween.scale(textGO, initialScale, .2f);
             LeanTween.color(textGO, baseColor, .25f).setDelay(.6f);
             LeanTween.moveLocal(textGO, position + new Vector3(0, 2, -2), 1f).setEase(LeanTweenType.easeOutQuart).setOnComplete(() => {
                 textGO.SetActive(false);
@@ -328,7 +324,7 @@ namespace Hexagon
                 LeanTween.cancel(textGO);
             });
 
-            eventManager.InvokeScoreEvent(ScoreEventType.Score_Added, Amount);
+            eventManager.InvokeScoreEvent(ScoreEventType.Score_Added, amount);
         }
     }
 }
