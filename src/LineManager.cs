@@ -116,7 +116,6 @@ namespace Hexagon
             linesToRemove.ForEach(line =>
             {
                 line.Destroy();
-                line = null;
             });
         }
 
@@ -169,7 +168,7 @@ namespace Hexagon
         /// </summary>
         void UpdateTile(Tile tile, bool remove = false)
         {
-            Collider2D[] pointColliders = Physics2D.OverlapCircleAll((Vector2)tile.transform.position, levelManager.grid.radius, LayerMask.GetMask("Points"));
+            Collider2D[] pointColliders = Physics2D.OverlapCircleAll(tile.transform.position, levelManager.grid.radius, LayerMask.GetMask("Points"));
             _activeTile = tile;
 
             List<Line> linesToValidate = new List<Line>();
@@ -281,7 +280,7 @@ namespace Hexagon
         {
             if (point.pointData != null)
             {
-                Collider2D[] pointColliders = Physics2D.OverlapCircleAll((Vector2)point.gameObject.transform.position, levelManager.grid.radius, LayerMask.GetMask("Points"));
+                Collider2D[] pointColliders = Physics2D.OverlapCircleAll(point.gameObject.transform.position, levelManager.grid.radius, LayerMask.GetMask("Points"));
 
                 for (int i = 0; i < pointColliders.Length; i++)
                 {
@@ -303,7 +302,6 @@ namespace Hexagon
                                 var otherLine = otherPoint.line;
                                 line.Merge(otherLine);
                                 otherLine.Destroy();
-                                otherLine = null;
                             }
                         }
 
@@ -395,7 +393,6 @@ namespace Hexagon
             linesToRemove.ForEach(line =>
             {
                 line.Destroy();
-                line = null;
             });
 
         }

@@ -32,7 +32,7 @@ namespace Hexagon
         /// </summary>
         private void Awake()
         {
-            Hexagon.HexagonLevelEditor levelEditor = FindObjectOfType<Hexagon.HexagonLevelEditor>();
+            HexagonLevelEditor levelEditor = FindObjectOfType<HexagonLevelEditor>();
             if (levelEditor != null)
             {
                 _isEditor = true;
